@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; it loads and serves maps exactly as SpectrumMapDatabase.
+/// </summary>
+public class SpectrumMapDatabaseDummy : SpectrumMapDatabase
+    {
+    public SpectrumMapDatabaseDummy(SpectrumMapTextParser parser)
+        : base(parser) {
+        
+    }
+}
