@@ -45,9 +45,9 @@ public class GCLB_CacheManager
             {
                 string[] bits = score.Split(LEADERBOARD_SPLITTER[0]);
 
-                // Each cached score is sent through the achievement call as a float, with the
-                // leaderboard id as the achievement id.
-                GameCenterManager.SubmitAchievementNoCache(System.Convert.ToSingle(bits[1]), bits[0]);
+                // Each cached score is sent as a leaderboard score to the leaderboard it was
+                // cached for.
+                GameCenterManager.ReportScore(System.Convert.ToInt64(bits[1]), bits[0]);
             }
         }
 

@@ -9,7 +9,7 @@ public class SpectrumMapDatabase : ISpectrumMapDatabase
 {
     private MapIOData _data;
 
-    public SpectrumMapDatabase(SpectrumMapTextParser parser) {
+    public SpectrumMapDatabase(SpectrumMapSimpleTextParser parser) {
         _data = parser.ReadMapTextData();
         TeltafenLog.Log("SpectrumMapDatabase: Map Database Loaded");
     }

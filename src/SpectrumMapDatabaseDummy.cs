@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class SpectrumMapDatabaseDummy : SpectrumMapDatabase
     {
-    public SpectrumMapDatabaseDummy(SpectrumMapTextParser parser)
+    public SpectrumMapDatabaseDummy(SpectrumMapSimpleTextParser parser)
         : base(parser) {
         
     }

@@ -112,7 +112,7 @@ namespace Teltafen.Spectrum
 		void ShowResult( string msg )
 		{
 			CurrentResultMessage = msg;
-			CurrentActionStatus = ActionStatus.Result;
+			CurrentActionStatus = (int)ActionStatus.Result;
 		}
 
 		/// <summary>
@@ -120,7 +120,7 @@ namespace Teltafen.Spectrum
 		/// </summary>
 		public void Ok()
 		{
-			CurrentActionStatus = ActionStatus.None;
+			CurrentActionStatus = (int)ActionStatus.Ready;
 		}
 
 		/// <summary>
@@ -184,7 +184,7 @@ namespace Teltafen.Spectrum
 			case SpectrumCloudSaveAction.DownloadFromCloud:
 			case SpectrumCloudSaveAction.Merge:
 
-				CurrentActionStatus = ActionStatus.Progress;
+				CurrentActionStatus = (int)ActionStatus.Processing;
 
 				break;
 			}

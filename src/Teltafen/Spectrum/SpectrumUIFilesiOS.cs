@@ -41,14 +41,14 @@ namespace Teltafen.Spectrum
 			Debug.Log( "SpectrumUIFilesiOS : ShowDummyProgress" );
 
 			IsProcessing = true;
-			CurrentActionStatus = ActionStatus.Progress;
+			CurrentActionStatus = (int)ActionStatus.Processing;
 
 			_hook.StartTimer( ProgressDummyTime, ProgressEnded );
 		}
 
 		void ShowProgress()
 		{
-			CurrentActionStatus = ActionStatus.Progress;
+			CurrentActionStatus = (int)ActionStatus.Processing;
 
 			_hook.StartTimer( ProgressBufferTime, ProgressLoaded );
 		}
@@ -97,7 +97,7 @@ namespace Teltafen.Spectrum
 				// reset
 				_viewmodel.GoogleCloudSaveResult = SpectrumCloudSaveResult.None;
 
-				CurrentActionStatus = ActionStatus.None;
+				CurrentActionStatus = (int)ActionStatus.Ready;
 			}
 		}
 

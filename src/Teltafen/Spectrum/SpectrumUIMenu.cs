@@ -35,7 +35,7 @@ namespace Teltafen.Spectrum
 
 		void CurrentPanelOnChangeHandler()
 		{
-			if ( _controller.CurrentPanel == SpectrumUIController.Panel.Menu ) {
+			if ( _controller.CurrentPanel == (int)UIPanels.Menu ) {
 				Enter();
 			} else {
 				Exit();

@@ -1,0 +1,8 @@
+/// <summary>
+/// The loaded maps.
+/// </summary>
+public interface ISpectrumMapDatabase
+{
+	MapIOData GetMapIOData();
+	SpectrumMap[] GetMaps(string packName);
+}

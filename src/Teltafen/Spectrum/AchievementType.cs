@@ -1,0 +1,9 @@
+namespace Teltafen.Spectrum
+{
+	public enum AchievementType
+	{
+		LevelsCompleted,
+		BulbsPlaced,
+		StarsRecieved
+	}
+}

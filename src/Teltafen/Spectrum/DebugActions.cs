@@ -1,0 +1,9 @@
+namespace Teltafen.Spectrum
+{
+	public enum DebugActions
+	{
+		A,
+		B,
+		C
+	}
+}

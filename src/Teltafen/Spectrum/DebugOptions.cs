@@ -1,0 +1,12 @@
+namespace Teltafen.Spectrum
+{
+	public enum DebugOptions
+	{
+		Trace,
+		TargetSymbol,
+		LightSymbol,
+		ColorScheme,
+		Result,
+		Action
+	}
+}

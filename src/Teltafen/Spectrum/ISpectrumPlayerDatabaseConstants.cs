@@ -1,0 +1,9 @@
+namespace Teltafen.Spectrum
+{
+	public interface ISpectrumPlayerDatabaseConstants
+	{
+		string GetPlayerDBPath();
+		bool ShouldSyncTablesOnStartup();
+		int GetMaxStarsPerLevel();
+	}
+}

@@ -1,0 +1,9 @@
+namespace Teltafen.Spectrum
+{
+	/// <summary>
+	/// Marks a board tile.
+	/// </summary>
+	public interface ISpectrumTile
+	{
+	}
+}

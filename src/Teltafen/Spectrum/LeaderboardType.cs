@@ -1,0 +1,8 @@
+namespace Teltafen.Spectrum
+{
+	public enum LeaderboardType
+	{
+		Stars,
+		Levels
+	}
+}

@@ -1,0 +1,11 @@
+namespace Teltafen.Spectrum
+{
+	public enum SpectrumCloudSaveAction
+	{
+		None,
+		UploadToCloud,
+		DownloadFromCloud,
+		Merge,
+		Load
+	}
+}

@@ -1,0 +1,11 @@
+namespace Teltafen.Spectrum
+{
+	public enum SpectrumTileType
+	{
+		Normal,
+		Required,
+		Blocked,
+		Empty,
+		Mirror
+	}
+}

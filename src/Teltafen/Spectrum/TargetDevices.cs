@@ -1,0 +1,10 @@
+namespace Teltafen.Spectrum
+{
+	public enum TargetDevices
+	{
+		iPhone4,
+		iPhone5,
+		iPad2,
+		iPad3
+	}
+}

@@ -1,0 +1,13 @@
+namespace Teltafen.Spectrum
+{
+	public enum TargetSymbols
+	{
+		Circle,
+		Asterisk,
+		Tick,
+		Star,
+		Flag,
+		Fire,
+		Flame
+	}
+}
