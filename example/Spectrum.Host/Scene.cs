@@ -87,6 +87,10 @@ namespace Spectrum.Host
 			prefabs.Level.gameObject.AddComponent<LeanTweener>();
 			prefabs.Tile = Hook<SpectrumTileHook>(assets, "Tile");
 			prefabs.Tile.gameObject.AddComponent<TeltafenWidgetHelper>();
+			// A new tile shows no symbol, no bulb and no stripes until its tile class sets them.
+			prefabs.Tile.LabelTile.alpha = 0f;
+			prefabs.Tile.LabelLight.alpha = 0f;
+			prefabs.Tile.SpriteStripes.enabled = false;
 			prefabs.Confetti = Hook<SpectrumConfettiHook>(assets, "Confetti");
 
 			SpectrumGameComponents components = new SpectrumGameComponents();
@@ -106,6 +110,9 @@ namespace Spectrum.Host
 
 			// As the scene loads: Awake on every object, the composition root's last.
 			world.SetActive(true);
+
+			// The red toggle starts checked, and NData's binding hands that to the context.
+			scene.Root.Set("UIControls.RedColor", "true");
 			return scene;
 		}
 
