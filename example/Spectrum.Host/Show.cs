@@ -113,7 +113,7 @@ namespace Spectrum.Host
 				Console.WriteLine("  " + tile.name + ": " + ColourName(tile.SpriteTile.color, 0f) + bulb + (tile.TweenPass.Forward ? " pass" : ""));
 			}
 
-			if (hook.TweenTop.Forward && hook.TweenTop.Factor > 0f)
+			if (hook.TweenTop.Forward && hook.TweenTop.Factor > 0f && hook.LabelTop.text.Length > 0)
 				Console.WriteLine("  tip: " + hook.LabelTop.text + (hook.LabelBottom.text.Length > 0 ? " / " + hook.LabelBottom.text : ""));
 			if ((bool)scene.Root.Get("UIControls.ShowingHelp"))
 				Console.WriteLine("  help shown");

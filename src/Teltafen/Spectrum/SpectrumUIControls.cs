@@ -331,7 +331,7 @@ namespace Teltafen.Spectrum
         {
             var hasTips = false;
 
-            if (_gameState.Pack.Id == 0)
+            if (_gameState.Pack.Id == 0 && _gameState.Map.Id < 5)
             {
                 hasTips = true;
 
