@@ -2,8 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using SQLite;
+using SQLite.Net.Interop;
+using SQLite.Net.Platform.Generic;
 using Teltafen.Spectrum;
 using Xunit;
+using Zenject;
 
 namespace Spectrum.Tests
 {
@@ -167,6 +170,30 @@ namespace Spectrum.Tests
 			Assert.Contains("Level 2: Number=2, Rating=3", HostRun.Shown(second, 2));
 			Assert.Contains("Level 2: Number=2, Rating=3", HostRun.Shown(third, 0));
 			Assert.Contains("Tutorial: Name=Tutorial, Stars=6/30", HostRun.Shown(third, 1));
+		}
+
+		[Fact]
+		public void MergingADownloadedDatabaseKeepsTheHigherScoresAndAddsTheMissing()
+		{
+			string local = HostRun.NewData();
+			string cloud = HostRun.NewData();
+			string level1 = "call GoToPacks;press Tutorial;press Level 1;tap 1 1;call GoToLevels;wait 1;";
+			HostRun.Run(local, level1 + "press Level 2;tap 1 1;call GoToLevels;wait 1");
+			HostRun.Run(cloud, level1 + "press Level 2;tap 1 0;tap 0 1;call GoToLevels;wait 1;press Level 3;tap 1 1");
+
+			UnityEngine.Application.persistentDataPath = local;
+			SpectrumPlayerDatabaseConstants constants = new SpectrumPlayerDatabaseConstants();
+			DiContainer container = new DiContainer();
+			container.Bind<ISQLitePlatform>().ToSingle<SQLitePlatformGeneric>();
+			container.Bind<string>().ToInstance(constants.GetPlayerDBPath());
+			SpectrumPlayerDatabase database = new SpectrumPlayerDatabase(constants,
+				container.Instantiate<SQLiteFactory<SQLite.Net.SQLiteConnection>>(), new SpectrumPackLockManager(new DebugFlags()));
+			database.Initialise(new SpectrumMapDatabase(new SpectrumMapSimpleTextParser(new SpectrumMapDatabaseConstants())).GetMapIOData());
+
+			Assert.True(database.ResolveDatabaseMerge(File.ReadAllBytes(Path.Combine(cloud, "spectrum-db-player.db"))));
+			Assert.Equal(new[] { 3, 3, 3 }, database.GetAllPlayerPackProgress(0).OrderBy(p => p.Level).Select(p => p.Score));
+			Assert.Equal(9, database.GetPackDataByID(0).TotalProgress);
+			database.Dispose();
 		}
 
 		private static TimeSpan PlayTime(string data)
