@@ -6,7 +6,10 @@ using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 
-public class NguiRootContext : MonoBehaviour
+/// <summary>
+/// Holds the context that the objects below it bind to.
+/// </summary>
+public class NguiDataContext : MonoBehaviour
 {
 	private EZData.Context _context;
 
@@ -19,7 +22,10 @@ public class NguiRootContext : MonoBehaviour
 	{
 		return _context;
 	}
+}
 
+public class NguiRootContext : NguiDataContext
+{
 	/// <summary>
 	/// What a bound button does: calls the public parameterless method the path ends in, e.g.
 	/// "UIPacks.NextPacks".
@@ -71,11 +77,11 @@ public class NguiRootContext : MonoBehaviour
 	/// </summary>
 	private object Walk(string path, out string last)
 	{
-		if (_context == null)
+		if (GetContext() == null)
 			throw new InvalidOperationException("NData: no context set for path '" + path + "'");
 
 		string[] segments = path.Split('.');
-		object target = _context;
+		object target = GetContext();
 		for (int i = 0; i < segments.Length - 1; i++)
 		{
 			target = Member(target, segments[i], path);
@@ -104,17 +110,6 @@ public class NguiRootContext : MonoBehaviour
 /// <summary>
 /// Carried by an item prefab (a pack or a level object); the item's context sets itself here.
 /// </summary>
-public class NguiItemDataContext : MonoBehaviour
+public class NguiItemDataContext : NguiDataContext
 {
-	private EZData.Context _context;
-
-	public void SetContext(EZData.Context context)
-	{
-		_context = context;
-	}
-
-	public EZData.Context GetContext()
-	{
-		return _context;
-	}
 }
