@@ -3,8 +3,8 @@ using System.Collections.Generic;
 namespace Teltafen.Spectrum
 {
 	/// <summary>
-	/// The game's achievements: a few thresholds for each achievement type. The ids are
-	/// placeholders, as the store ids are not known.
+	/// The game's achievements: a few thresholds for each achievement type, up to all 19 levels and
+	/// their 57 stars. The ids are placeholders, as the store ids are not known.
 	/// </summary>
 	public class AchievementDatabase
 	{
@@ -14,7 +14,7 @@ namespace Teltafen.Spectrum
 
 			data.Add(new AchievementData("achievement.levels.1", AchievementType.LevelsCompleted, 1));
 			data.Add(new AchievementData("achievement.levels.10", AchievementType.LevelsCompleted, 10));
-			data.Add(new AchievementData("achievement.levels.25", AchievementType.LevelsCompleted, 25));
+			data.Add(new AchievementData("achievement.levels.19", AchievementType.LevelsCompleted, 19));
 
 			data.Add(new AchievementData("achievement.bulbs.10", AchievementType.BulbsPlaced, 10));
 			data.Add(new AchievementData("achievement.bulbs.100", AchievementType.BulbsPlaced, 100));
@@ -22,7 +22,7 @@ namespace Teltafen.Spectrum
 
 			data.Add(new AchievementData("achievement.stars.3", AchievementType.StarsRecieved, 3));
 			data.Add(new AchievementData("achievement.stars.30", AchievementType.StarsRecieved, 30));
-			data.Add(new AchievementData("achievement.stars.75", AchievementType.StarsRecieved, 75));
+			data.Add(new AchievementData("achievement.stars.57", AchievementType.StarsRecieved, 57));
 
 			return data;
 		}
