@@ -10,7 +10,8 @@ namespace GooglePlayGames.BasicApi.SavedGame
     public enum SelectUIStatus
     {
         SavedGameSelected,
-        UserClosedUI
+        UserClosedUI,
+        AuthenticationError
     }
 
     public enum SavedGameRequestStatus
@@ -94,6 +95,14 @@ namespace GooglePlayGames.BasicApi.SavedGame
         public void ShowSelectSavedGameUI(string prompt, uint maxDisplayed, bool showCreate, bool showDelete,
                                           Action<SelectUIStatus, ISavedGameMetadata> callback)
         {
+            // Saved games belong to the signed-in player.
+            if (!PlayGamesPlatform.Instance.IsAuthenticated())
+            {
+                Console.WriteLine("PlayGames: \"" + prompt + "\" failed: not signed in");
+                callback(SelectUIStatus.AuthenticationError, null);
+                return;
+            }
+
             FileInfo newest = Directory.Exists(SlotFolder)
                 ? new DirectoryInfo(SlotFolder).GetFiles().OrderByDescending(f => f.LastWriteTimeUtc).FirstOrDefault()
                 : null;
