@@ -25,17 +25,32 @@ namespace Spectrum.Tests
 
 		public static string Run(string data, string commands, params string[] args)
 		{
+			NewProcess();
+			Console.SetIn(new StringReader(commands.Replace(";", "\n")));
+			return Capture(() => Program.Main(new[] { "--data", data }.Concat(args).ToArray()));
+		}
+
+		/// <summary>
+		/// What a new process starts with: an empty scene, a new Play Games client, a network.
+		/// </summary>
+		public static void NewProcess()
+		{
 			EngineLoop.Reset();
 			PlayGamesPlatform.InitializeInstance(new PlayGamesClientConfiguration.Builder().Build());
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		}
 
+		/// <summary>
+		/// What the action prints.
+		/// </summary>
+		public static string Capture(Action action)
+		{
 			TextWriter console = Console.Out;
 			StringWriter output = new StringWriter();
 			Console.SetOut(output);
-			Console.SetIn(new StringReader(commands.Replace(";", "\n")));
 			try
 			{
-				Program.Main(new[] { "--data", data }.Concat(args).ToArray());
+				action();
 			}
 			finally
 			{

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 using Spectrum.Host;
 using Teltafen;
 using Teltafen.Spectrum;
@@ -138,8 +135,7 @@ namespace Spectrum.Tests
 		[Fact]
 		public void DebugKeysAndTraceReachTheEventBus()
 		{
-			EngineLoop.Reset();
-			PlayGamesPlatform.InitializeInstance(new PlayGamesClientConfiguration.Builder().Build());
+			HostRun.NewProcess();
 			Application.platform = RuntimePlatform.Android;
 			Application.persistentDataPath = HostRun.NewData();
 			Scene scene = Scene.Build(new InstallerOptions { EnableDebug = true }, new DebugFlags());
@@ -152,24 +148,17 @@ namespace Spectrum.Tests
 					seen.Add(args.Option);
 			});
 
-			TextWriter console = Console.Out;
-			StringWriter output = new StringWriter();
-			Console.SetOut(output);
-			try
+			string output = HostRun.Capture(() =>
 			{
 				foreach (string line in new[] { "key BackQuote", "key Alpha1", "key Alpha2", "key Alpha3", "key Alpha4", "key Alpha5" })
 					Program.Run(scene, line);
 				SpectrumDebugEventArgs.Trace(this, "Traced by a test");
 				Program.Run(scene, "show");
 				EngineLoop.Broadcast("OnApplicationQuit", null);
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
+			});
 
 			Assert.Equal(new[] { DebugOptions.Trace, DebugOptions.TargetSymbol, DebugOptions.LightSymbol, DebugOptions.ColorScheme, DebugOptions.Result }, seen);
-			Assert.Contains("debug panel shown, log:\n    Traced by a test\n", output.ToString());
+			Assert.Contains("debug panel shown, log:\n    Traced by a test\n", output);
 		}
 
 		[Fact]

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 using Teltafen.Spectrum;
 using UnityEngine;
 using Xunit;
@@ -125,13 +123,13 @@ namespace Spectrum.Tests
 			SpectrumGameCenterManager manager = null;
 			try
 			{
-				string offline = Capture(() =>
+				string offline = HostRun.Capture(() =>
 				{
 					manager = new SpectrumGameCenterManager();
 					manager.ReportLeaderboard(new List<LeaderboardData> { new LeaderboardData("leaderboard.stars", 7), new LeaderboardData("leaderboard.levels", 3) });
 				});
 				Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-				string online = Capture(GameCenterManager.Init);
+				string online = HostRun.Capture(GameCenterManager.Init);
 
 				Assert.DoesNotContain("ReportScore", offline);
 				Assert.Contains("GameCenter: ReportScore 7 to leaderboard.stars\nGameCenter: ReportScore 3 to leaderboard.levels\n", online);
@@ -150,7 +148,7 @@ namespace Spectrum.Tests
 			SpectrumSocialViewModel model = SignedInGooglePlay();
 
 			model.GoogleCloudSaveAction = SpectrumCloudSaveAction.Load;
-			string output = Capture(() => model.GoogleCloudSaveAction = SpectrumCloudSaveAction.UploadToCloud);
+			string output = HostRun.Capture(() => model.GoogleCloudSaveAction = SpectrumCloudSaveAction.UploadToCloud);
 
 			Assert.Equal(SpectrumCloudSaveAction.Load, model.GoogleCloudSaveAction);
 			Assert.Equal("", output);
@@ -162,7 +160,7 @@ namespace Spectrum.Tests
 			SpectrumSocialViewModel model = SignedInGooglePlay();
 
 			model.GoogleCloudSaveAction = SpectrumCloudSaveAction.Load;
-			string output = Capture(() =>
+			string output = HostRun.Capture(() =>
 			{
 				model.GoogleLoginState = LoginState.LogoutRequest;
 				model.GoogleCloudSaveAction = SpectrumCloudSaveAction.DownloadFromCloud;
@@ -179,9 +177,9 @@ namespace Spectrum.Tests
 			try
 			{
 				Application.internetReachability = NetworkReachability.NotReachable;
-				string offline = Capture(() => model.RequestReportLeaderboard(new List<LeaderboardData> { new LeaderboardData("leaderboard.stars", 5), new LeaderboardData("leaderboard.levels", 2) }));
+				string offline = HostRun.Capture(() => model.RequestReportLeaderboard(new List<LeaderboardData> { new LeaderboardData("leaderboard.stars", 5), new LeaderboardData("leaderboard.levels", 2) }));
 				Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-				string online = Capture(() => model.RequestReportLeaderboard(new List<LeaderboardData> { new LeaderboardData("leaderboard.stars", 6) }));
+				string online = HostRun.Capture(() => model.RequestReportLeaderboard(new List<LeaderboardData> { new LeaderboardData("leaderboard.stars", 6) }));
 
 				Assert.Equal("PlayGames: ReportScore 5 to leaderboard.stars failed (offline)\n", offline);
 				Assert.Equal("PlayGames: ReportScore 5 to leaderboard.stars\nPlayGames: ReportScore 2 to leaderboard.levels\nPlayGames: ReportScore 6 to leaderboard.stars\n", online);
@@ -217,28 +215,12 @@ namespace Spectrum.Tests
 		/// </summary>
 		private static SpectrumSocialViewModel SignedInGooglePlay()
 		{
+			HostRun.NewProcess();
 			Application.persistentDataPath = HostRun.NewData();
-			PlayGamesPlatform.InitializeInstance(new PlayGamesClientConfiguration.Builder().Build());
 			SpectrumSocialViewModel model = new SpectrumSocialViewModel();
 			SpectrumSocialManager social = new SpectrumSocialManager(new GooglePlayManager(new GooglePlayCloudSaveManager(null, null)), model);
-			Capture(social.Initialize);
+			HostRun.Capture(social.Initialize);
 			return model;
-		}
-
-		private static string Capture(Action action)
-		{
-			TextWriter console = Console.Out;
-			StringWriter output = new StringWriter();
-			Console.SetOut(output);
-			try
-			{
-				action();
-			}
-			finally
-			{
-				Console.SetOut(console);
-			}
-			return output.ToString();
 		}
 	}
 }
