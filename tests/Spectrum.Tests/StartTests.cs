@@ -27,12 +27,18 @@ namespace Spectrum.Tests
 		[Fact]
 		public void StartsOnIosWithInjectedTiles()
 		{
-			string output = HostRun.Run(HostRun.NewData(), "show;call GoToPacks;press Tutorial;press Level 1;show",
+			string output = HostRun.Run(HostRun.NewData(), "show;call GoToPacks;press Tutorial;press Level 1;show;"
+				+ "tap 1 1;call GoToLevels;wait 1;press Level 2;show;tap 1 1;show",
 				"--platform", "ios", "--option", "InjectTiles=true");
 
 			Assert.Contains("GameCenter: signed in", output);
 			Assert.Contains("panel: 1 (Menu)", HostRun.Shown(output, 0));
-			Assert.Contains("Tile 1,1 N: dark", HostRun.Shown(output));
+			Assert.Contains("Tile 1,1 N: dark", HostRun.Shown(output, 1));
+			// Level 2: B,N,B / N,N,RR / B,B,B, and only its nine tiles.
+			string second = HostRun.Shown(output, 2);
+			Assert.Equal(9, second.Split('\n').Count(l => l.Contains("Tile ")));
+			Assert.Contains("Tile 1,2 RR: dark", second);
+			Assert.Contains("Tile 1,2 RR: Red pass", HostRun.Shown(output));
 			Assert.DoesNotContain("error", output);
 		}
 

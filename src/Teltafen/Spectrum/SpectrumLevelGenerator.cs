@@ -1,6 +1,7 @@
 using NGUITools = NGUITools;
 using Zenject;
 using UnityEngine;
+using System.Collections.Generic;
 
 namespace Teltafen.Spectrum
 {
@@ -10,6 +11,7 @@ namespace Teltafen.Spectrum
 	public class SpectrumLevelGenerator : ISpectrumLevelGenerator
 	{
         private SpectrumTileFactory _factory;
+        private List<GameObject> _tileObjects = new List<GameObject>();
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="Teltafen.Spectrum.SpectrumLevelGenerator"/> class.
@@ -21,6 +23,13 @@ namespace Teltafen.Spectrum
 
 		public SpectrumTileBase[,] Generate(SpectrumUIControls controls, SpectrumMap map)
 		{
+			// The tile objects built for the last level are destroyed before this one is built.
+			foreach (GameObject tileObject in _tileObjects)
+			{
+				global::NGUITools.Destroy(tileObject);
+			}
+			_tileObjects.Clear();
+
 			int height = map.Height;
 			int width = map.Width;
             // Indexed [row, column], and the map data must be at least height by width.
@@ -37,6 +46,7 @@ namespace Teltafen.Spectrum
 					// Every level builds new tiles from the factory and attaches them to the
 					// board.
 					controls.AttachTile(tile.Hook.gameObject);
+					_tileObjects.Add(tile.Hook.gameObject);
 
 					tiles [x, y] = tile;
 				}
