@@ -92,6 +92,9 @@ namespace Spectrum.Host
 			prefabs.Tile.LabelLight.alpha = 0f;
 			prefabs.Tile.SpriteStripes.enabled = false;
 			prefabs.Confetti = Hook<SpectrumConfettiHook>(assets, "Confetti");
+			// A one-shot drop: the particles fall for three seconds, then the animator ends.
+			prefabs.Confetti.particles[0].autodestruct = true;
+			prefabs.Confetti.particles[0].lifetime = 3f;
 
 			SpectrumGameComponents components = new SpectrumGameComponents();
 			SpectrumAudioHook audio = Hook<SpectrumAudioHook>(assets, "Audio");

@@ -41,8 +41,22 @@ namespace UnityEngine
 	{
 	}
 
-	public class ParticleAnimator : Component
+	/// <summary>
+	/// No particles are drawn; with autodestruct its object is destroyed once the particles'
+	/// lifetime (seconds of game time) has passed since it started.
+	/// </summary>
+	public class ParticleAnimator : MonoBehaviour
 	{
+		public bool autodestruct;
+		public float lifetime;
+		private float _age;
+
+		void Update()
+		{
+			_age += Time.deltaTime;
+			if (autodestruct && _age >= lifetime)
+				Destroy(gameObject);
+		}
 	}
 
 	public static class Social

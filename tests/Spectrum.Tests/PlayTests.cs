@@ -85,21 +85,23 @@ namespace Spectrum.Tests
 		public void CompletesALevelAndShowsTheResult()
 		{
 			string output = HostRun.Run(HostRun.NewData(),
-				"call GoToPacks;press Tutorial;press Level 1;tap 1 1;show;call GoToResults;show;call ExitResults;show;"
+				"call GoToPacks;press Tutorial;press Level 1;tap 1 1;show;wait 3;show;call GoToResults;show;call ExitResults;show;"
 				+ "call GoToResults;call ResetLevel;show;call GoToResults;call NextLevel;show;call GoToLevels;show;call GoToPacks;show");
 
 			string solved = HostRun.Shown(output, 0);
 			Assert.Contains("next shown", solved);
 			Assert.Contains("confetti", solved);
+			// The confetti's particles end after their lifetime, and the confetti with them.
+			Assert.DoesNotContain("confetti", HostRun.Shown(output, 1));
 			Assert.Contains("NGUI: PlaySound Clips3", output);
-			string result = HostRun.Shown(output, 1);
+			string result = HostRun.Shown(output, 2);
 			Assert.Contains("result: Perfect!\n  description: You got all 3 STARS!\n  stars: 3", result);
-			Assert.Contains("panel: 4 (Game)", HostRun.Shown(output, 2));
-			Assert.Contains("bulbs: 0", HostRun.Shown(output, 3));
-			Assert.Contains("tip: Light from a light bulb can also travel horizontally", HostRun.Shown(output, 4));
-			Assert.Contains("Level 1: Number=1, Rating=3, Unlocked=True", HostRun.Shown(output, 5));
-			Assert.Contains("Level 2: Number=2, Rating=0, Unlocked=True", HostRun.Shown(output, 5));
-			Assert.Contains("Tutorial: Name=Tutorial, Stars=3/30", HostRun.Shown(output, 6));
+			Assert.Contains("panel: 4 (Game)", HostRun.Shown(output, 3));
+			Assert.Contains("bulbs: 0", HostRun.Shown(output, 4));
+			Assert.Contains("tip: Light from a light bulb can also travel horizontally", HostRun.Shown(output, 5));
+			Assert.Contains("Level 1: Number=1, Rating=3, Unlocked=True", HostRun.Shown(output, 6));
+			Assert.Contains("Level 2: Number=2, Rating=0, Unlocked=True", HostRun.Shown(output, 6));
+			Assert.Contains("Tutorial: Name=Tutorial, Stars=3/30", HostRun.Shown(output, 7));
 		}
 
 		/// <summary>
