@@ -55,9 +55,6 @@ namespace Spectrum.Host
 			SpectrumUIMenuHook menu = panels.Menu.GetComponent<SpectrumUIMenuHook>();
 			menu.ColorBase = Color.white;
 			menu.ColorLights = new Color[] { SpectrumColor.Red.GetColor(), SpectrumColor.Green.GetColor(), SpectrumColor.Blue.GetColor() };
-			menu.LabelTitle.text = "COLOURED LIGHTS";
-			menu.LabelTop.text = "COLOURED\n";
-			menu.LabelBottom.text = "\nLIGHTS";
 
 			SpectrumUIControlsHook controls = panels.Game.GetComponent<SpectrumUIControlsHook>();
 			controls.GridTiles.cellWidth = controls.GridTiles.cellHeight = 60f;

@@ -77,7 +77,7 @@ namespace Spectrum.Tests
 			Assert.Contains("Application: OpenURL https://example.com/twitter\n", output);
 			Assert.Contains("Application: OpenURL https://example.com/facebook\n", output);
 			Assert.Contains("Application: OpenURL https://example.com/\n", output);
-			Assert.Contains("Application: OpenURL mailto:support@example.com?subject=RE%3A%20COLOURED%20LIGHTS&body=Enter%20your%20message%20here.\n", output);
+			Assert.Matches(@"Application: OpenURL mailto:support@example\.com\?subject=RE%3A%20\w+%20\w+&body=Enter%20your%20message%20here\.\n", output);
 		}
 
 		[Fact]

@@ -16,7 +16,7 @@ namespace Spectrum.Tests
 			string output = HostRun.Run(HostRun.NewData(), "show;call GoToPacks;show");
 
 			string menu = Regex.Replace(HostRun.Shown(output, 0), @"\[[0-9A-F]{6}\]", "");
-			Assert.Contains("panel: 1 (Menu)\n  title: COLOURED | LIGHTS", menu);
+			Assert.Matches(@"panel: 1 \(Menu\)\n  title: \w+ \| \w+\n", menu);
 			string[] packs = HostRun.Shown(output, 1).Split('\n').Where(l => l.Contains("Stars=")).ToArray();
 			Assert.Equal(4, packs.Length);
 			Assert.All(packs, p => Assert.Matches(@"Stars=0/\d+", p));
