@@ -45,9 +45,9 @@ public class SpectrumMapSimpleTextParser
             // value.
             String[] fields = SplitCsvLine(line);
             if (fields[0].Contains(_constants.GetMapPackIdentifier())) {
+                if(currentMap!=null)
+                    mapDictionary.Add(currentMap.Id, currentMap);
                 if (mapDictionary.Count != 0) {
-                    if(currentMap!=null)
-                        mapDictionary.Add(currentMap.Id, currentMap);
                     packDictionary.Add(packName, mapDictionary);
                 }
 
@@ -129,6 +129,9 @@ public class SpectrumMapSimpleTextParser
                 }
 
 
+                // The previous map is kept here when no separator line followed its rows.
+                if (currentMap != null)
+                    mapDictionary.Add(currentMap.Id, currentMap);
                 currentMap = null;
                 // A map is created only with a non-negative id and positive size; otherwise the
                 // grid lines after it are skipped. Star scores are not checked.
@@ -151,6 +154,7 @@ public class SpectrumMapSimpleTextParser
                 }
                 else {
                     mapDictionary.Add(currentMap.Id, currentMap);
+                    currentMap = null;
                 }
             }
         }

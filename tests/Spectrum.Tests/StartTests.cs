@@ -96,6 +96,12 @@ namespace Spectrum.Tests
 			Assert.Equal("N", packs["A"][0].Data[0, 0]);
 			Assert.Equal("B", packs["A"][1].Data[0, 0]);
 			Assert.Equal("E", packs["B"][0].Data[0, 0]);
+
+			// No separator between two maps, two lines after a map's rows, one map before a header.
+			packs = Parse("/pA;ID,0,HT,1,WD,1,3S,1,2S,1;N;ID,1,HT,1,WD,1,3S,1,2S,1;B;-;-;/pB;ID,0,HT,1,WD,1,3S,1,2S,1;E;/pC");
+
+			Assert.Equal(new[] { 0, 1 }, packs["A"].Keys.OrderBy(k => k));
+			Assert.Equal("E", packs["B"][0].Data[0, 0]);
 		}
 	}
 }
