@@ -106,15 +106,17 @@ public class SpectrumMapSimpleTextParser
                     Debug.LogError(ex);
                 }
 
-                // -1 survives only for an empty field; TryParse sets its out value to 0 when
-                // parsing fails.
+                // An id that is empty or not a number is set back to -1, so no map is made; for
+                // the other fields -1 survives only when empty, as TryParse sets 0 when it fails.
                 int id=-1;
                 int height =-1;
                 int width =-1;
                 int star3score=-1;
                 int star2score=-1;
-                if (string.IsNullOrEmpty(mapIDstring) || !int.TryParse(mapIDstring, out id))
+                if (string.IsNullOrEmpty(mapIDstring) || !int.TryParse(mapIDstring, out id)){
                     Debug.Log("Map ID field has error in pack [" + packName + "]");
+                    id=-1;
+                }
                 if (string.IsNullOrEmpty(heightstring) || !int.TryParse(heightstring, out height))
                     Debug.Log("Map height field has error in pack [" + packName + "]");
                 if (string.IsNullOrEmpty(widthstring) || !int.TryParse(widthstring, out width)){
