@@ -192,9 +192,14 @@ namespace Spectrum.Tests
 				container.Instantiate<SQLiteFactory<SQLite.Net.SQLiteConnection>>(), new SpectrumPackLockManager(new DebugFlags()));
 			database.Initialise(new SpectrumMapDatabase(new SpectrumMapSimpleTextParser(new SpectrumMapDatabaseConstants())).GetMapIOData());
 
+			// The profile is read once before, as the game controller does at the start.
+			Assert.Equal(6, database.GetProfile().Score);
+
 			Assert.True(database.ResolveDatabaseMerge(File.ReadAllBytes(Path.Combine(cloud, "spectrum-db-player.db"))));
 			Assert.Equal(new[] { 3, 3, 3 }, database.GetAllPlayerPackProgress(0).OrderBy(p => p.Level).Select(p => p.Score));
 			Assert.Equal(9, database.GetPackDataByID(0).TotalProgress);
+			PlayerProfileData profile = database.GetProfile();
+			Assert.Equal(new[] { 9, 0, 2 }, new[] { profile.Score, profile.HighestPack, profile.HighestLevel });
 			database.Dispose();
 		}
 

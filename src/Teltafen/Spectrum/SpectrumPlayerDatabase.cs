@@ -186,8 +186,8 @@ namespace Teltafen.Spectrum
 
                         foreach (var packs in packsDone)
                         {
-                            if (packs.Level > highestLevel)
-                                highestLevel = packs.PackID;
+                            if (packs.PackID > highestPack)
+                                highestPack = packs.PackID;
                         }
 
                         packsDone = _sqliteConnection.Table<PlayerGameProgressData>().Where(pack => pack.PackID == highestPack).ToList();
@@ -533,6 +533,7 @@ namespace Teltafen.Spectrum
                     {
                         _sqliteConnection.InsertOrReplace(record, typeof(PlayerGameProgressData));
                         newRecord = true;
+                        _isProfileDirty = true;
                     }
                 }
 
