@@ -624,6 +624,8 @@ namespace Teltafen.Spectrum
 
                 _isDirty.Clear();
 
+                // InternalInitialise opens a new connection, so this one is closed first.
+                _sqliteConnection.Close();
                 InternalInitialise(data);
             }
         }
