@@ -42,7 +42,7 @@ namespace Spectrum.Tests
 				+ "call GoToLevels;wait 1;press Level 2;set UIControls.BlueColor true;tap 0 0;tap 2 1;set UIControls.RedColor true;tap 0 3;tap 3 1;wait 1;"
 				+ "call GoToMenu;call GoToSettings;call UISettings.ShowReset;wait 1;call UISettings.CancelReset;wait 1;call ExitSettings;call GoToPacks;show;"
 				+ "call GoToMenu;call GoToSettings;call UISettings.ShowReset;call UISettings.ConfirmReset;wait 1;call ExitSettings;call GoToPacks;show;"
-				+ "press Sunrise;show");
+				+ "press Sunrise;show;press Level 1;set UIControls.BlueColor true;tap 0 2;set UIControls.RedColor true;tap 2 1;tap 3 3");
 
 			string kept = HostRun.Shown(output, 0);
 			Assert.Contains("Sunrise: Name=Sunrise, Stars=6/6, Unlocked=True", kept);
@@ -53,6 +53,8 @@ namespace Spectrum.Tests
 			Assert.Contains("Prism: Name=Prism, Stars=0/6, Unlocked=False", reset);
 			Assert.Contains("Level 1: Number=1, Rating=0, Unlocked=True", HostRun.Shown(output, 2));
 			Assert.Contains("Level 2: Number=2, Rating=0, Unlocked=False", HostRun.Shown(output, 2));
+			// Seven bulbs before the reset and three after it: the count starts again, short of ten.
+			Assert.DoesNotContain("achievement.bulbs", output);
 		}
 
 		[Fact]

@@ -119,22 +119,25 @@ namespace Teltafen.Spectrum
 
         public void ReplaceDatabase(byte[] data){
             // Caches are refreshed only when the player database reports success; progress is
-            // dropped so it reloads on the next request.
+            // dropped so it reloads on the next request, and achievement progress is read again.
             if(_playerDatabase.ReplaceDatabase(data)){
                 GetAllPackData();
                 progress.Clear();
+                achievementProgress = _playerDatabase.GetAchievementProgress();
             }
         }
         public void ResolveDatabaseMerge(byte[] data){
             if(_playerDatabase.ResolveDatabaseMerge(data)){
                 GetAllPackData();
                 progress.Clear();
+                achievementProgress = _playerDatabase.GetAchievementProgress();
             }
         }
         public void Reset_ALL(){
             _playerDatabase.Reset_ALL(_mapDatabase.GetMapIOData());
             GetAllPackData();
             progress.Clear();
+            achievementProgress = _playerDatabase.GetAchievementProgress();
         }
 
         #region LEADERBOARDS
