@@ -19,7 +19,7 @@ namespace Teltafen.Spectrum
             _socialViewModel = socialViewModel;
 
 			// These view-model subscriptions are made in the constructor, but the login-state
-			// subscription waits until Initialize.
+			// subscriptions wait until Initialize.
 			_socialViewModel.CloudSaveRequestEvent += OnCloudSaveRequest;
 			_socialViewModel.ApplicationPausedEvent += OnApplicationPaused;
 			_socialViewModel.RequestReportAchievementEvent += OnRequestReportAchievement;
@@ -63,6 +63,7 @@ namespace Teltafen.Spectrum
 		public void Initialize()
 		{
 			_socialViewModel.GooglePlayLoginStateEvent+= OnLoginState;
+			_socialViewModel.GameCentreLoginStateEvent+= OnLoginState;
 			// Initialize requires _socialManager to be non-null, although the constructor allows
 			// null.
 			_socialManager.SilentLogin();
