@@ -61,6 +61,7 @@ namespace Teltafen.Spectrum
             _socialViewModel.GooglePlayLoginStateEvent -= OnSocialLoginState;
             _socialViewModel.CloudSaveRequestEvent -= OnCloudSaveRequest;
             _uiController.OnTileClicked -= OnTileClickedHandler;
+            _uiController.UILevels.OnCompleteNext -= this.OnCompleteNextHandler;
 
             _database.Dispose();
             _socialPlatformManager.Dispose();
