@@ -15,6 +15,8 @@ namespace Teltafen.Spectrum
 		/// Seconds the progress panel shows before ShowProgress sends the request.
 		/// </summary>
 		private const float ProgressBufferTime = 2.0f;
+		// requests started, so a timeout can tell whether its own request is still current
+		private int _requests;
 
 		public SpectrumUIFilesiOS( IUIHelper helper, SpectrumUIFilesHook hook, SpectrumSocialViewModel viewmodel ) : base( helper, hook, viewmodel )
 		{
@@ -41,6 +43,7 @@ namespace Teltafen.Spectrum
 			Debug.Log( "SpectrumUIFilesiOS : ShowDummyProgress" );
 
 			IsProcessing = true;
+			_requests++;
 			CurrentActionStatus = (int)ActionStatus.Processing;
 
 			_hook.StartTimer( ProgressDummyTime, ProgressEnded );
@@ -59,6 +62,7 @@ namespace Teltafen.Spectrum
 		void ProgressLoaded()
 		{
 			IsProcessing = true;
+			int request = ++_requests;
 
 			switch ( currentAction ) {
 			case ServiceAction.Download:
@@ -73,12 +77,12 @@ namespace Teltafen.Spectrum
 			}
 
 			// start timeout if cloud save request gets lost
-			_hook.StartTimer( 30.0f, ProgressTimeout );
+			_hook.StartTimer( 30.0f, () => ProgressTimeout( request ) );
 		}
 
-		void ProgressTimeout()
+		void ProgressTimeout( int request )
 		{
-			if ( IsProcessing ) {
+			if ( IsProcessing && request == _requests ) {
 				ProgressEnded();
 			}
 		}
