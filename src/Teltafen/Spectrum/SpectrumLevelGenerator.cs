@@ -1,4 +1,3 @@
-using NGUITools = NGUITools;
 using Zenject;
 using UnityEngine;
 using System.Collections.Generic;
@@ -26,7 +25,7 @@ namespace Teltafen.Spectrum
 			// The tile objects built for the last level are destroyed before this one is built.
 			foreach (GameObject tileObject in _tileObjects)
 			{
-				global::NGUITools.Destroy(tileObject);
+				NGUITools.Destroy(tileObject);
 			}
 			_tileObjects.Clear();
 

@@ -1,4 +1,3 @@
-using NGUITools = NGUITools;
 using Zenject;
 using UnityEngine;
 using System.Collections.Generic;

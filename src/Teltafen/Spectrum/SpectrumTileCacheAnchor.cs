@@ -1,4 +1,3 @@
-using NGUITools = NGUITools;
 using Zenject;
 using UnityEngine;
 

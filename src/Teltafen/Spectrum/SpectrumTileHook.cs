@@ -1,6 +1,5 @@
 using UnityEngine;
 using Zenject;
-using NGUITools = NGUITools;
 
 namespace Teltafen.Spectrum
 {
