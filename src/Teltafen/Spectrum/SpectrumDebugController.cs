@@ -55,7 +55,7 @@ namespace Teltafen.Spectrum
 			// Each press steps to the next target symbol, wrapping from 6 back to 0, so seven
 			// symbols are cycled in turn.
 			target++;
-			if (target > 6) {
+			if (target > (int)TargetSymbols.Flame) {
 				target = 0;
 			}
 			string symbol = ((TargetSymbols)target).GetSymbol();
@@ -66,7 +66,7 @@ namespace Teltafen.Spectrum
 		{
 			// Each press alternates between the two light symbols, wrapping from 1 back to 0.
 			light++;
-			if (light > 1) {
+			if (light > (int)LightSymbols.Candle) {
 				light = 0;
 			}
 			string symbol = ((LightSymbols)light).GetSymbol();

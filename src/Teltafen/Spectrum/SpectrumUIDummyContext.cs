@@ -8,28 +8,27 @@ namespace Teltafen.Spectrum
         public int CurrentPanel { get { return CurrentPanelProperty.GetValue(); } set { CurrentPanelProperty.SetValue(value); } }
 
         /// <summary>
-        /// Raw panel numbers are assigned here and must stay in line with the values the views bind
-        /// to.
+        /// Panel numbers are the UIPanels values, which the views bind to.
         /// </summary>
         public void GoToMenu()
         {
-            CurrentPanel = 1;
+            CurrentPanel = (int)UIPanels.Menu;
         }
         public void GoToPacks()
         {
-            CurrentPanel = 2;
+            CurrentPanel = (int)UIPanels.Packs;
         }
         public void GoToLevels()
         {
-            CurrentPanel = 3;
+            CurrentPanel = (int)UIPanels.Levels;
         }
         public void GoToGame()
         {
-            CurrentPanel = 4;
+            CurrentPanel = (int)UIPanels.Game;
         }
         public void GoToResults()
         {
-            CurrentPanel = 5;
+            CurrentPanel = (int)UIPanels.Results;
         }
     }
 }

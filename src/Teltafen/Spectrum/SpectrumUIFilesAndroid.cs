@@ -90,7 +90,7 @@ namespace Teltafen.Spectrum
 			}
 
 			// start timeout if cloud save request gets lost
-			_hook.StartTimer( 30.0f, ProgressTimeout );
+			_hook.StartTimer( ProgressTimeoutTime, ProgressTimeout );
 		}
 
 		/// <summary>

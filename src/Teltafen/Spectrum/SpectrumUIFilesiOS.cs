@@ -77,7 +77,7 @@ namespace Teltafen.Spectrum
 			}
 
 			// start timeout if cloud save request gets lost
-			_hook.StartTimer( 30.0f, () => ProgressTimeout( request ) );
+			_hook.StartTimer( ProgressTimeoutTime, () => ProgressTimeout( request ) );
 		}
 
 		void ProgressTimeout( int request )
