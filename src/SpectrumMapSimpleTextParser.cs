@@ -21,11 +21,10 @@ public class SpectrumMapSimpleTextParser
 
     public MapIOData ReadMapTextData()
     {
-        string text = _constants.GetMapDatabaseAsset();
         // Resources.Load gives null for a missing asset, and "as" gives null for one that is not a
         // TextAsset; reading text then throws NullReferenceException.
-        TextAsset newtext = Resources.Load(text) as TextAsset;
-        StringReader reader = new StringReader(newtext.text);
+        TextAsset asset = Resources.Load(_constants.GetMapDatabaseAsset()) as TextAsset;
+        StringReader reader = new StringReader(asset.text);
 
         Dictionary<string, Dictionary<int, SpectrumMap>> packDictionary = new Dictionary<string, Dictionary<int, SpectrumMap>>();
         Dictionary<int, SpectrumMap> mapDictionary = new Dictionary<int, SpectrumMap>();

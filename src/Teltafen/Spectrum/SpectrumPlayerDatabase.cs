@@ -184,18 +184,18 @@ namespace Teltafen.Spectrum
                     {
                         var packsDone = _sqliteConnection.Table<PlayerGameProgressData>().ToList();
 
-                        foreach (var packs in packsDone)
+                        foreach (var prog in packsDone)
                         {
-                            if (packs.PackID > highestPack)
-                                highestPack = packs.PackID;
+                            if (prog.PackID > highestPack)
+                                highestPack = prog.PackID;
                         }
 
                         packsDone = _sqliteConnection.Table<PlayerGameProgressData>().Where(pack => pack.PackID == highestPack).ToList();
 
-                        foreach (var packs in packsDone)
+                        foreach (var prog in packsDone)
                         {
-                            if (packs.Level > highestLevel)
-                                highestLevel = packs.Level;
+                            if (prog.Level > highestLevel)
+                                highestLevel = prog.Level;
                         }
                     }
 

@@ -61,8 +61,8 @@ namespace Teltafen.Spectrum
             _hook.LabelBulbs.text = "0";
 
             // The green toggle is shown only for packs with an Id above 1.
-            var block = (pack.Id > 1);
-            _hook.ToggleGreen.gameObject.SetActive(block);
+            var showGreen = (pack.Id > 1);
+            _hook.ToggleGreen.gameObject.SetActive(showGreen);
 
             _hook.GridBulbs.Reposition();
 

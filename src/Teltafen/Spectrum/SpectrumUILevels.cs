@@ -302,9 +302,9 @@ namespace Teltafen.Spectrum
 		void AnimateLevels()
 		{
 			// Replays every tweener under the grid, which means only the page on screen.
-			var labels = _hook.GridLevels.gameObject.GetComponentsInChildren<LeanTweener>();
-			foreach ( var label in labels ) {
-				label.Play();
+			var tweeners = _hook.GridLevels.gameObject.GetComponentsInChildren<LeanTweener>();
+			foreach ( var tweener in tweeners ) {
+				tweener.Play();
 			}
 		}
 
