@@ -147,8 +147,7 @@ public class SpectrumMapSimpleTextParser
                     List<string> contents = new List<string>();
 
                     for (int i = 0; i < currentMap.Width; ++i) {
-                        string content = fields[i];
-                        contents.Add(content);
+                        contents.Add(fields[i]);
                     }
                     currentMap.AddRow(currentRow, contents.ToArray());
                     ++currentRow;

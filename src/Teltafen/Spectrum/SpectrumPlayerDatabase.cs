@@ -20,7 +20,7 @@ namespace Teltafen.Spectrum
         /// Pack IDs whose MapPackData totals must be recomputed from PlayerGameProgressData before
         /// they are read; an ID may appear more than once.
         /// </summary>
-        private System.Collections.Generic.List<int> _isDirty;
+        private List<int> _isDirty;
         private bool _isProfileDirty;
         private SQLiteConnection _sqliteConnection;
         private IFactory<SQLiteConnection> _sqliteFactory;
@@ -55,7 +55,7 @@ namespace Teltafen.Spectrum
             {
                 // Initialise must run before any other member, since the dirty list and the
                 // connection are created here.
-                _isDirty = new System.Collections.Generic.List<int>();
+                _isDirty = new List<int>();
                 // Starts dirty so the first GetProfile recomputes totals from whatever progress is
                 // already stored.
                 _isProfileDirty = true;
@@ -216,12 +216,11 @@ namespace Teltafen.Spectrum
             }
         }
 
-        public System.Collections.Generic.List<MapPackName> GetAllMapPackIDName()
+        public List<MapPackName> GetAllMapPackIDName()
         {
             lock (locker)
             {
-                List<MapPackName> packMapping = _sqliteConnection.Table<MapPackName>().ToList();
-                return packMapping;
+                return _sqliteConnection.Table<MapPackName>().ToList();
             }
         }
 
@@ -286,14 +285,13 @@ namespace Teltafen.Spectrum
             }
         }
 
-        public System.Collections.Generic.List<MapPackData> GetAllPackData()
+        public List<MapPackData> GetAllPackData()
         {
             lock (locker)
             {
                 // Flushes pending totals first so the returned list is current.
                 HandleSyncDatabase();
-                List<MapPackData> packs = _sqliteConnection.Table<MapPackData>().ToList();
-                return packs;
+                return _sqliteConnection.Table<MapPackData>().ToList();
             }
         }
 
@@ -356,48 +354,40 @@ namespace Teltafen.Spectrum
             }
         }
 
-        public System.Collections.Generic.List<PlayerGameProgressData> GetAllPlayerPackProgress(string packName)
+        public List<PlayerGameProgressData> GetAllPlayerPackProgress(string packName)
         {
             lock (locker)
             {
                 int packid = GetMapPackIDFromName(packName);
-                var data = _sqliteConnection.Table<PlayerGameProgressData>().Where(progress => progress.PackID == packid).ToList();
-
-                return data;
+                return _sqliteConnection.Table<PlayerGameProgressData>().Where(progress => progress.PackID == packid).ToList();
             }
         }
 
-        public System.Collections.Generic.List<PlayerGameProgressData> GetAllPlayerPackProgress(int packID)
+        public List<PlayerGameProgressData> GetAllPlayerPackProgress(int packID)
         {
             lock (locker)
             {
-                var data = _sqliteConnection.Table<PlayerGameProgressData>().Where(progress => progress.PackID == packID).ToList();
-
-                return data;
+                return _sqliteConnection.Table<PlayerGameProgressData>().Where(progress => progress.PackID == packID).ToList();
             }
         }
 
-        public System.Collections.Generic.List<PlayerGameProgressData> GetAllPlayerProgress()
+        public List<PlayerGameProgressData> GetAllPlayerProgress()
         {
             lock (locker)
             {
-                var data = _sqliteConnection.Table<PlayerGameProgressData>().ToList();
-
-                return data;
+                return _sqliteConnection.Table<PlayerGameProgressData>().ToList();
             }
         }
 
-        public System.Collections.Generic.List<AchievementCompletion> GetAllPlayerCompletedAchievements()
+        public List<AchievementCompletion> GetAllPlayerCompletedAchievements()
         {
             lock (locker)
             {
-                var data = _sqliteConnection.Table<AchievementCompletion>().ToList();
-
-                return data;
+                return _sqliteConnection.Table<AchievementCompletion>().ToList();
             }
         }
 
-        public void SaveAchievements(System.Collections.Generic.List<AchievementCompletion> completed)
+        public void SaveAchievements(List<AchievementCompletion> completed)
         {
             lock (locker)
             {
@@ -408,23 +398,19 @@ namespace Teltafen.Spectrum
             }
         }
 
-        public System.Collections.Generic.List<AchievementProgress> GetAchievementProgress()
+        public List<AchievementProgress> GetAchievementProgress()
         {
             lock (locker)
             {
-                var data = _sqliteConnection.Table<AchievementProgress>().ToList();
-
-                return data;
+                return _sqliteConnection.Table<AchievementProgress>().ToList();
             }
         }
 
-        public System.Collections.Generic.List<AchievementProgress> GetAchievementProgress(AchievementType type)
+        public List<AchievementProgress> GetAchievementProgress(AchievementType type)
         {
             lock (locker)
             {
-                var data = _sqliteConnection.Table<AchievementProgress>().Where(a => a.AchievementType == (int) type).ToList();
-
-                return data;
+                return _sqliteConnection.Table<AchievementProgress>().Where(a => a.AchievementType == (int) type).ToList();
             }
         }
 
@@ -442,8 +428,7 @@ namespace Teltafen.Spectrum
             {
                 // An unknown name has no match, so reading ID throws instead of returning a
                 // default.
-                int id = _sqliteConnection.Table<MapPackName>().FirstOrDefault(x => x.Name == name).ID;
-                return id;
+                return _sqliteConnection.Table<MapPackName>().FirstOrDefault(x => x.Name == name).ID;
             }
         }
 
@@ -503,11 +488,11 @@ namespace Teltafen.Spectrum
         {
             lock (locker)
             {
-                string workingDBPath = System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "working.db");
+                string workingDBPath = Path.Combine(UnityEngine.Application.persistentDataPath, "working.db");
 
                 try
                 {
-                    System.IO.File.WriteAllBytes(workingDBPath, data);
+                    File.WriteAllBytes(workingDBPath, data);
                 }
                 catch (Exception exc)
                 {
