@@ -132,7 +132,7 @@ namespace Teltafen.Spectrum
 
 		private void InstallUI()
 		{
-			GameObject audio = (GameObject)UnityEngine.Object.Instantiate(Components.AudioPrefab);
+			GameObject audio = UnityEngine.Object.Instantiate(Components.AudioPrefab);
 			Container.Bind<SpectrumAudioHook>().ToInstance(audio.GetComponent<SpectrumAudioHook>());
 			Container.Bind<IAudioController>().ToSingle<SpectrumAudioController>();
 

@@ -16,7 +16,6 @@ namespace Teltafen.Spectrum
 		{
 			_socialManager = socialPlatformManager;
 			_socialViewModel = socialViewModel;
-            _socialViewModel = socialViewModel;
 
 			// These view-model subscriptions are made in the constructor, but the login-state
 			// subscriptions wait until Initialize.

@@ -107,7 +107,7 @@ namespace Teltafen.Spectrum
 		string ColorToHex( Color32 color )
 		{
 			// Builds an NGUI colour tag in [RRGGBB] form. Alpha is dropped.
-			return string.Format( "[{0:X2}{1:X2}{2:X2}]", (int) color.r, (int) color.g, (int) color.b );
+			return string.Format( "[{0:X2}{1:X2}{2:X2}]", color.r, color.g, color.b );
 		}
 	}
 }
