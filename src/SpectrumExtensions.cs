@@ -2,21 +2,21 @@ using UnityEngine;
 
 public static class SpectrumExtensions
 {
-	public static UnityEngine.Color GetColor(this SpectrumColor rainbowColor)
+	public static Color GetColor(this SpectrumColor rainbowColor)
 	{
-		UnityEngine.Color colorToReturn = UnityEngine.Color.white;
+		Color colorToReturn = Color.white;
 
 		switch (rainbowColor)
 		{
 			// Without a light, a tile is drawn in light grey. Any colour that is not listed falls
 			// back to white.
-			case SpectrumColor.None: colorToReturn = new UnityEngine.Color(0.8f, 0.8f, 0.8f); break;
-			case SpectrumColor.Red: colorToReturn = new UnityEngine.Color(0.93f, 0.36f, 0.36f); break;
-			case SpectrumColor.Green: colorToReturn = new UnityEngine.Color(0.47f, 0.69f, 0.21f); break;
-			case SpectrumColor.Blue: colorToReturn = new UnityEngine.Color(0.13f, 0.46f, 0.66f); break;
-			case SpectrumColor.Yellow: colorToReturn = new UnityEngine.Color(0.97f, 0.82f, 0.36f); break;
-			case SpectrumColor.Cyan: colorToReturn = new UnityEngine.Color(0.3f, 0.83f, 0.8f); break;
-			case SpectrumColor.Magenta: colorToReturn = new UnityEngine.Color(0.74f, 0.38f, 0.66f); break;
+			case SpectrumColor.None: colorToReturn = new Color(0.8f, 0.8f, 0.8f); break;
+			case SpectrumColor.Red: colorToReturn = new Color(0.93f, 0.36f, 0.36f); break;
+			case SpectrumColor.Green: colorToReturn = new Color(0.47f, 0.69f, 0.21f); break;
+			case SpectrumColor.Blue: colorToReturn = new Color(0.13f, 0.46f, 0.66f); break;
+			case SpectrumColor.Yellow: colorToReturn = new Color(0.97f, 0.82f, 0.36f); break;
+			case SpectrumColor.Cyan: colorToReturn = new Color(0.3f, 0.83f, 0.8f); break;
+			case SpectrumColor.Magenta: colorToReturn = new Color(0.74f, 0.38f, 0.66f); break;
 		}
 
 		return colorToReturn;

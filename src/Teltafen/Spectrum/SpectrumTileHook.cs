@@ -36,7 +36,7 @@ namespace Teltafen.Spectrum
 			BtnTile.isEnabled = true;
 			OffsetTile.enabled = true;
 
-			UnityEngine.Color c = SpectrumColor.None.GetColor();
+			Color c = SpectrumColor.None.GetColor();
 			BtnTile.defaultColor = c;
 			BtnTile.hover = c;
 			BtnTile.pressed = c;
@@ -46,9 +46,9 @@ namespace Teltafen.Spectrum
 			c.g -= 0.3f;
 			c.b -= 0.3f;
 			SpriteShadow.color = c;
-			LabelTile.color = UnityEngine.Color.white;
+			LabelTile.color = Color.white;
 			LabelTile.alpha = 0;
-			LabelLight.color = UnityEngine.Color.white;
+			LabelLight.color = Color.white;
 			LabelLight.alpha = 0;
 			SpriteStripes.enabled = false;
 			Resize (1f);

@@ -19,7 +19,7 @@ namespace Teltafen.Spectrum
 
 		#region IValidatable implementation
 
-		public System.Type ConstructedType
+		public Type ConstructedType
 		{
 			get
 			{
@@ -27,7 +27,7 @@ namespace Teltafen.Spectrum
 			}
 		}
 
-		public System.Type[] ProvidedTypes
+		public Type[] ProvidedTypes
 		{
 			get
 			{
