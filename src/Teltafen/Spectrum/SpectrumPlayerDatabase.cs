@@ -9,8 +9,9 @@ using System;
 namespace Teltafen.Spectrum
 {
     /// <summary>
-    /// Keeps the player's progress in SQLite and caches derived totals: pack IDs in _isDirty and
-    /// the _isProfileDirty flag mark rows whose stored totals lag behind the progress table.
+    /// Keeps the player's progress in SQLite and caches derived totals: the pack IDs in
+    /// _dirtyPacks and the _isProfileDirty flag mark rows whose stored totals lag behind the
+    /// progress table.
     /// </summary>
     public class SpectrumPlayerDatabase : IDisposable, ISpectrumPlayerDatabase
     {
@@ -20,7 +21,7 @@ namespace Teltafen.Spectrum
         /// Pack IDs whose MapPackData totals must be recomputed from PlayerGameProgressData before
         /// they are read; an ID may appear more than once.
         /// </summary>
-        private List<int> _isDirty;
+        private List<int> _dirtyPacks;
         private bool _isProfileDirty;
         private SQLiteConnection _sqliteConnection;
         private IFactory<SQLiteConnection> _sqliteFactory;
@@ -55,7 +56,7 @@ namespace Teltafen.Spectrum
             {
                 // Initialise must run before any other member, since the dirty list and the
                 // connection are created here.
-                _isDirty = new List<int>();
+                _dirtyPacks = new List<int>();
                 // Starts dirty so the first GetProfile recomputes totals from whatever progress is
                 // already stored.
                 _isProfileDirty = true;
@@ -107,12 +108,12 @@ namespace Teltafen.Spectrum
             {
                 // CleanPack writes each pack's recomputed total; a duplicate ID only repeats the
                 // same work.
-                foreach (int packID in _isDirty)
+                foreach (int packID in _dirtyPacks)
                 {
                     CleanPack(packID);
                 }
 
-                _isDirty.Clear();
+                _dirtyPacks.Clear();
             }
         }
 
@@ -120,7 +121,7 @@ namespace Teltafen.Spectrum
         {
             // Marks every known pack dirty so all totals are rebuilt from the progress rows, for
             // example after the file is swapped.
-            _isDirty = _sqliteConnection.Table<MapPackName>().ToList().Select(i => i.ID).ToList();
+            _dirtyPacks = _sqliteConnection.Table<MapPackName>().ToList().Select(i => i.ID).ToList();
             HandleSyncDatabase();
         }
 
@@ -242,10 +243,10 @@ namespace Teltafen.Spectrum
 
                 // Reading a dirty pack recomputes and stores its total, then removes one
                 // occurrence of its ID from the dirty list.
-                if (_isDirty.Contains(packID))
+                if (_dirtyPacks.Contains(packID))
                 {
                     data = CleanPack(packID);
-                    _isDirty.Remove(packID);
+                    _dirtyPacks.Remove(packID);
                 }
                 else
                 {
@@ -325,7 +326,7 @@ namespace Teltafen.Spectrum
                     data = new PlayerGameProgressData(packID, levelID, request.Score);
 
                     _sqliteConnection.Insert(data);
-                    _isDirty.Add(packID);
+                    _dirtyPacks.Add(packID);
                     _isProfileDirty = true;
 
                     // Finishing a pack's last level (index count - 1) for the first time is what
@@ -346,7 +347,7 @@ namespace Teltafen.Spectrum
                     TeltafenLog.Log("Higher score!! Pack: " + packName + ", Level/Map: " + levelID + ", Score: " + request.Score);
                     data = new PlayerGameProgressData(packID, levelID, request.Score);
                     _sqliteConnection.InsertOrReplace(data);
-                    _isDirty.Add(packID);
+                    _dirtyPacks.Add(packID);
                     _isProfileDirty = true;
                 }
 
@@ -607,7 +608,7 @@ namespace Teltafen.Spectrum
                 _sqliteConnection.DeleteAll<AchievementCompletion>();
                 _sqliteConnection.DeleteAll<AchievementProgress>();
 
-                _isDirty.Clear();
+                _dirtyPacks.Clear();
 
                 // InternalInitialise opens a new connection, so this one is closed first.
                 _sqliteConnection.Close();
@@ -620,8 +621,8 @@ namespace Teltafen.Spectrum
             lock (locker)
             {
                 // Once disposed, the instance cannot be used again without calling Initialise.
-                _isDirty.Clear();
-                _isDirty = null;
+                _dirtyPacks.Clear();
+                _dirtyPacks = null;
                 _sqliteConnection.Close();
                 _sqliteConnection.Dispose();
                 _sqliteConnection = null;
