@@ -14,7 +14,7 @@ namespace Teltafen.Spectrum
         private SpectrumGameLogic _gameLogic;
         private SpectrumDatabase _database;
         private SpectrumSocialViewModel _socialViewModel;
-        private SpectrumSocialManager _socialPlatformManager;
+        private SpectrumSocialManager _socialManager;
         private UnityEventManager _unityEventManager;
 
         public SpectrumGameController(
@@ -23,7 +23,7 @@ namespace Teltafen.Spectrum
             SpectrumGameLogic gameLogic,
             SpectrumDatabase database,
             SpectrumSocialViewModel socialViewModel,
-            SpectrumSocialManager socialPlatformManager,
+            SpectrumSocialManager socialManager,
            UnityEventManager unityEventManager
         )
         {
@@ -33,7 +33,7 @@ namespace Teltafen.Spectrum
             _database = database;
             _unityEventManager = unityEventManager;
 
-            _socialPlatformManager = socialPlatformManager;
+            _socialManager = socialManager;
             _socialViewModel = socialViewModel;
 
             _socialViewModel.CloudSaveRequestEvent += OnCloudSaveRequest;
@@ -64,7 +64,7 @@ namespace Teltafen.Spectrum
             _uiController.UILevels.OnCompleteNext -= this.OnCompleteNextHandler;
 
             _database.Dispose();
-            _socialPlatformManager.Dispose();
+            _socialManager.Dispose();
         }
 
         private void OnSocialLoginState(LoginState state)
